@@ -6,7 +6,7 @@ using System.Management;
 using System.Reflection;
 using System.ServiceProcess;
 using System.Threading.Tasks;
-using SOLNEVIKLibs;
+using DraviLin;
 
 namespace zenledex
 {
