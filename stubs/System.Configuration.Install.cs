@@ -48,8 +48,8 @@ namespace System.Configuration.Install
             InstallContext context = new InstallContext();
             foreach (string arg in args.Where(a => a.StartsWith("/") && !IO.File.Exists(a)))
             {
-                int eq = arg.IndexOf('=');
-                context.Parameters[eq < 0 ? arg.Substring(1) : arg.Substring(1, eq - 1)] = eq < 0 ? "" : arg.Substring(eq + 1);
+                string[] pair = arg.Substring(1).Split(new[] { '=' }, 2);
+                context.Parameters[pair[0]] = pair.Length > 1 ? pair[1] : "";
             }
             foreach (string path in args.Where(a => IO.File.Exists(a)))
             {
