@@ -96,6 +96,7 @@ namespace zenledex
                 {
 
                 }
+                renderedMap.Dispose();
             }
 
             return barcodes;

@@ -38,7 +38,7 @@ namespace zenledex
         public static async Task Uninstall(ServiceDTO service)
         {
             var serv = new ServiceController(service.serviceName);
-            if (serv.Status == ServiceControllerStatus.StartPending || serv.Status == ServiceControllerStatus.Running)
+            if (serv.Status != ServiceControllerStatus.Stopped && serv.Status != ServiceControllerStatus.StopPending)
                 serv.Stop();
             serv.Close();
             // Polls every 500 ms until the service reports Stopped, with no time limit.
