@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Colour = System.Drawing.Color;
 
 namespace zenledex
 {
@@ -40,12 +39,12 @@ namespace zenledex
                 // Width and height are truncated before scaling. For a 612x792 page this gives y =
                 // 1920*792/612 = 2484.
                 int y = x * (int)_pdf.Height / (int)_pdf.Width;
-                int npHInBits = 30000;
+                int maxHeight = 30000;
                 // Cap the height at 30000 px and shrink the width in proportion.
-                if (y > npHInBits)
+                if (y > maxHeight)
                 {
-                    y = npHInBits;
-                    x = ((int)_pdf.Width) * npHInBits / (int)_pdf.Height;
+                    y = maxHeight;
+                    x = ((int)_pdf.Width) * maxHeight / (int)_pdf.Height;
                 }
 
                 System.Drawing.Bitmap renderedMap = _pdf.GetBitmap(x, y, 500, 500, 0, RenderType.Gray);
