@@ -15,11 +15,11 @@ namespace zenledex
         // Code to install service.
         public static void InstallMe(ServiceDTO service)
         {
-            string _exePath = Assembly.GetExecutingAssembly().Location;
-            InstallSendService(service, _exePath);
+            string exePath = Assembly.GetExecutingAssembly().Location;
+            InstallSendService(service, exePath);
         }
 
-        private static void InstallSendService(ServiceDTO service, string _exePath)
+        private static void InstallSendService(ServiceDTO service, string exePath)
         {
 
             // Check the name first so a duplicate service and its settings are never created.
@@ -29,7 +29,7 @@ namespace zenledex
 
             // The /name= argument is what ProjectInstaller's BeforeInstall reads to set
             // ServiceName and DisplayName.
-            ManagedInstallerClass.InstallHelper(new string[] { "/name=" + service.serviceName, _exePath });
+            ManagedInstallerClass.InstallHelper(new string[] { "/name=" + service.serviceName, exePath });
             ServiceLib.CreateSetting(service);
             
         }
@@ -48,10 +48,10 @@ namespace zenledex
                 serv.Refresh();
             }
 
-            string SoftwareKey = $@"System\CurrentControlSet\Services\{service.serviceName}\";
+            string serviceKey = $@"System\CurrentControlSet\Services\{service.serviceName}\";
             // Only a service with a registry key is deleted and has its settings removed;
             // otherwise this throws.
-            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(SoftwareKey))
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(serviceKey))
             {
                 if (key != null)
                 {
@@ -60,7 +60,7 @@ namespace zenledex
                     var objPath = string.Format("Win32_Service.Name='{0}'", service.serviceName.Trim().Replace("\\", "\\\\").Replace("'", "\\'"));
                     using (var managementObj = new ManagementObject(new ManagementPath(objPath)))
                     {
-                        var outParams = managementObj.InvokeMethod("delete", null, null);
+                        managementObj.InvokeMethod("delete", null, null);
                     }
                     ServiceLib.RemoveSettings(service.serviceName);
                 }
