@@ -48,8 +48,8 @@ namespace zenledex
             {
                 if (Context.Parameters["name"] != null)
                 {
-                    _serviceInstaller.ServiceName = Context.Parameters["name"].ToString().Trim();
-                    _serviceInstaller.DisplayName = Context.Parameters["name"].ToString().Trim();
+                    _serviceInstaller.ServiceName = Context.Parameters["name"].Trim();
+                    _serviceInstaller.DisplayName = Context.Parameters["name"].Trim();
                 }
 
             }
